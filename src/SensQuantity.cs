@@ -1,0 +1,9 @@
+namespace WebSensorParser.Verifiers
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class SensQuantity
+    {
+    }
+}
