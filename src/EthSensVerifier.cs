@@ -1,4 +1,4 @@
-using Comet.Utils.ConvertUtils;
+using Melvitia.Utils.ConvertUtils;
 
 namespace WebSensorParser.Verifiers
 {

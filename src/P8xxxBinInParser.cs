@@ -1,5 +1,5 @@
 using System.Xml;
-using Comet.Utils.ConvertUtils;
+using Melvitia.Utils.ConvertUtils;
 
 namespace WebSensorParser.Verifiers
 {

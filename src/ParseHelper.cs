@@ -123,9 +123,13 @@ namespace WebSensorParser.Verifiers
         public static int StringToInt(string input, string name
             , int? inputLenMin = null, int? inputLenMax = null, string regex = null
             , int? outputMin = null, int? outputMax = null, IEnumerable<int> forbiddenOutputValues = null
+            , int? integralDigits = null
         )
         {
             CheckString(input, name, inputLenMin, inputLenMax, regex);
+            // At most integralDigits digits after an optional sign, and nothing else.
+            if (integralDigits.HasValue)
+                CheckString(input, name, regex: $"^[+-]?[0-9]{{1,{integralDigits.Value}}}$");
 
             // Without a regex, int.TryParse also accepts surrounding whitespace and a sign. Values
             // outside Int32 fail here.

@@ -1,8 +1,3 @@
-using Common.NetStd.Json;
-
-using WebSensorParser.Verifiers.Diag;
-using WebSensorParser.Sensors;
-
 namespace WebSensorParser.Verifiers
 {
     /// <summary>

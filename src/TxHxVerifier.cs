@@ -1,5 +1,3 @@
-using Common.NetStd.Json;
-using WebSensorParser.Sensors;
 using WebSensorParserNetStd.Converters;
 
 namespace WebSensorParser.Verifiers

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using WebSensorParser.Verifiers.Diag;
 
 namespace WebSensorParser.Verifiers
 {

@@ -1,6 +1,3 @@
-using Common.NetStd.Json;
-using WebSensorParser.Verifiers.Diag;
-
 namespace WebSensorParser.Verifiers
 {
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 
-using Comet.Utils.ConvertUtils;
+using Melvitia.Utils.ConvertUtils;
 
 
 namespace WebSensorParser.Verifiers

@@ -1,6 +1,6 @@
 using System;
 
-using Comet.Utils.ConvertUtils;
+using Melvitia.Utils.ConvertUtils;
 
 namespace WebSensorParser.Verifiers
 {
