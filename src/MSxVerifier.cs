@@ -275,7 +275,7 @@ namespace WebSensorParser.Verifiers
                         byte b = 0;
                         try
                         {
-                            int i = (byte)Int32.Parse(token);
+                            int i = Int32.Parse(token);
                             if (i < 0 || i > 255)
                                 throw new Exception();
                             b = (byte)i;

@@ -76,7 +76,7 @@ namespace WebSensorParserNetStd.Converters
             var doc = new XmlDocument();
             // With no resolver, external entities and DTDs are not fetched while the XML loads.
             doc.XmlResolver = null;
-            doc.LoadXml(xml);
+            doc.Load(XmlReader.Create(new StringReader(xml), settings));
 
             // Keys are lower case because the element name is lowered before lookup, so method
             // names match regardless of case.
