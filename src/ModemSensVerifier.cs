@@ -63,7 +63,7 @@ namespace WebSensorParser.Verifiers
             }
         }
 
-        protected void CheckAll
+        public void CheckAll
             (
             string sn,
             string device,
@@ -132,7 +132,7 @@ namespace WebSensorParser.Verifiers
         /// that don't fit the sensor, and relay or input error codes on device types that have
         /// them.
         /// </summary>
-        protected void VerifyParsAccordingToSensType(bool AIsHxxxx, bool AHasBinInputs, bool AHasT, bool AHasCV, bool AHasP)
+        public void VerifyParsAccordingToSensType(bool AIsHxxxx, bool AHasBinInputs, bool AHasT, bool AHasCV, bool AHasP)
         {
             // A serial of 99999999 is treated as a failed read of the transmitter, not as a real
             // device.

@@ -45,6 +45,13 @@ namespace WebSensorParser.Tests
             ["P8xxxBinIn"] = Soap("InsertP8xxxBinInSample", "soapP8xxxBinIn.xsd", Fields("sn=12345678|kind=8300|tmr=60")
                 + "<c i=\"1\"><e>1</e><n>Temp</n><u>F</u><p>1</p><v>70.2</v><a>lo</a></c>"
                 + "<b i=\"2\"><e>1</e><n>Door</n><b0>closed</b0><b1>open</b1><v>1</v><a>ac</a></b>"),
+            ["ModemSens"] = Soap("InsertModemTxHxSample", "soapTxHx.xsd", Fields(
+                "sn=12345678|device=4011|address=12|temp=21.5|relHum=45.2|compQuant=9.1|pressure=0|re1=1|re2=0|in1=0|in2=1|in3=0|compType=Dew point|tempU=C|pressureU=n/a|timer=60")),
+            // Channel 1 holds the double 12.5, channel 3 a NaN.
+            ["ThirdPartyDev"] = Soap("Insert3rdPartyDeviceSample", "soap3rdPartyDevice.xsd", Fields("serialNumber=50000001|kind=65501|timer=60")
+                + "<channel>" + Fields("number=1|enabled=1|name=Flow|unit=l/s|decimalPlaces=2|binDesc0=|binDesc1=|isBinary=0|value=4029000000000000|state=0|alarm=hi") + "</channel>"
+                + "<channel>" + Fields("number=2|enabled=1|name=Pump|unit=|decimalPlaces=0|binDesc0=off|binDesc1=on|isBinary=1|value=|state=1|alarm=no") + "</channel>"
+                + "<channel>" + Fields("number=3|enabled=1|name=Level|unit=m|decimalPlaces=1|binDesc0=|binDesc1=|isBinary=0|value=7FF8000000000000|state=0|alarm=no") + "</channel>"),
             // Channel 1 is analog (20.5, alarm 1), 2 binary and on (alarm 2), 3 carries error byte 5,
             // the rest are inactive. \u00df is the byte that MSx sends for the degree sign.
             ["MSx"] = Soap("InsertMSxSample", "soapMSx.xsd", Fields(

@@ -168,6 +168,67 @@ namespace WebSensorParser.Tests
         }
 
         [Fact]
+        public void ThirdPartyDev_DecodesDoublesAndBinaryState()
+        {
+            var v = Parse<_3rdPtyDevVerifier>("ThirdPartyDev", SoapMethodEnum.ThirdPartyDev);
+            Assert.Equal(50000001, v.PassKey);
+            Assert.Collection(v.VerifiedChans,
+                c => { Assert.Equal(12.5, c.Value); Assert.Equal("l/s", c.Unit); Assert.Equal(2, c.DecPlaces); Assert.True(c.AlarmHi); },
+                c => { Assert.True(c.IsBinary); Assert.True(c.State); Assert.Equal("on", c.BinDesc1); },
+                c => Assert.Equal(-1.000000001e+09, c.Value));
+        }
+
+        [Fact]
+        public void ModemSens_ChecksValuesAgainstTheTransmitter()
+        {
+            var v = Parse<ModemSensVerifier>("ModemSens", SoapMethodEnum.ModemSens);
+            Assert.Equal(12, v.Address);
+            Assert.Equal(4011, v.Device);
+            Assert.Equal(21.5, v.Temp);
+            Assert.Equal(9.1, v.CompQuant);
+            Assert.True(v.Re1);
+            Assert.False(v.Re2);
+            Assert.True(v.In2);
+            Assert.Equal(0, v.In1ErrCode);
+            Assert.Equal("DewPointC", v.CompTypeCDB);
+            Assert.Equal("C", v.TempU);
+            Assert.Equal("n/a", v.PressureU);
+        }
+
+        [Theory]
+        [InlineData("<serialNumber>50000001<", "<serialNumber>49999999<")]
+        [InlineData("<serialNumber>50000001<", "<serialNumber>51000000<")]
+        [InlineData("<kind>65501<", "<kind>4001<")]
+        public void ThirdPartyDev_RefusesSerialAndDeviceOutsideItsRange(string oldText, string newText)
+        {
+            Refused("ThirdPartyDev", oldText, newText);
+        }
+
+        [Theory]
+        [InlineData("<sn>12345678<", "<sn>99999999<")]
+        [InlineData("<re1>1<", "<re1>-10001<")]          // 4011 has relays
+        [InlineData("<in2>1<", "<in2>-10001<")]          // and inputs
+        [InlineData("<device>4011<", "<device>8510<")]
+        [InlineData("<device>4011<", "<device>4002<")]   // 4002 measures pressure, whose unit is n/a
+        [InlineData("<in2>1<", "<in2>-9999<")]
+        public void ModemSens_RefusesBadReadsAndUnits(string oldText, string newText)
+        {
+            Refused("ModemSens", oldText, newText);
+        }
+
+        [Fact]
+        public void ModemSens_KeepsErrorCodesOfRelaysAndInputsTheDeviceLacks()
+        {
+            var xml = Messages.ByName["ModemSens"];
+            var noRelays = (ModemSensVerifier)WebSensorXmlConverter.Parse(
+                xml.Replace("<device>4011<", "<device>4001<").Replace("<re1>1<", "<re1>-10001<"), out _);
+            Assert.Equal(-10001, noRelays.Re1ErrCode);
+            var noInputs = (ModemSensVerifier)WebSensorXmlConverter.Parse(
+                xml.Replace("<device>4011<", "<device>4012<").Replace("<pressureU>n/a<", "<pressureU>hPa<").Replace("<in2>1<", "<in2>-10001<"), out _);
+            Assert.Equal(-10001, noInputs.In2ErrCode);
+        }
+
+        [Fact]
         public void Converter_RefusesBadEnvelopeMethodAndNamespace()
         {
             var txxxx = Messages.ByName["Txxxx"];

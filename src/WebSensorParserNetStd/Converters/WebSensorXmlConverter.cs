@@ -178,12 +178,20 @@ namespace WebSensorParserNetStd.Converters
                     parsed = P8xxxParser.Parse(node);
                     break;
 
+                case SoapMethodEnum.ModemSens:
+                    parsed = ModemSensParser.Parse(node);
+                    break;
+
                 case SoapMethodEnum.MSx:
                     parsed = MSxParser.Parse(node);
                     break;
 
                 case SoapMethodEnum.P2520:
                     parsed = P2520Parser.Parse(node);
+                    break;
+
+                case SoapMethodEnum.ThirdPartyDev:
+                    parsed = _3rdPtyDevParser.Parse(node);
                     break;
 
                 case SoapMethodEnum.HxxxxCo2:
