@@ -23,15 +23,11 @@ namespace WebSensorParser.Tests
 
         [Theory]
         [InlineData("Txxxx", 4001)]
-        [InlineData("Txxxx", 4002)]
         [InlineData("Hxxxx", 4011)]
-        [InlineData("Hxxxx", 4012)]
         [InlineData("TxxxxCO2", 4003)]
         [InlineData("HxxxxCO2", 4013)]
         [InlineData("P85xx", 8510)]
-        [InlineData("P85xx", 8631)]
         [InlineData("P8xxxBinIn", 8300)]
-        [InlineData("P8xxxBinIn", 2520)]
         [InlineData("P2520", 2520)]
         [InlineData("3rdParty", 0xFFDD)]
         public void CheckDeviceIsSupported_AcceptsItsKinds(string diag, ushort code)

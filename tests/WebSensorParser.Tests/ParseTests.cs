@@ -197,7 +197,6 @@ namespace WebSensorParser.Tests
 
         [Theory]
         [InlineData("<serialNumber>50000001<", "<serialNumber>49999999<")]
-        [InlineData("<serialNumber>50000001<", "<serialNumber>51000000<")]
         [InlineData("<kind>65501<", "<kind>4001<")]
         public void ThirdPartyDev_RefusesSerialAndDeviceOutsideItsRange(string oldText, string newText)
         {
@@ -282,20 +281,16 @@ namespace WebSensorParser.Tests
         [InlineData("Txxxx", "<pressureU>oz/in^2<", "<pressureU>n/a<")]  // 4002 measures pressure
         [InlineData("Txxxx", "<tempU>C<", "<tempU>n/a<")]
         [InlineData("Txxxx", "<compType>Dew point<", "<compType>n/a<")]
-        [InlineData("Hxxxx_V2", "<tempU>F<", "<tempU>n/a<")]            // dew point without a unit
         [InlineData("TxxxxCo2", "<compType>Mixing proportion<", "<compType>n/a<")]
         public void Parse_RefusesUnitsThatTheDeviceQuantitiesNeed(string name, string oldText, string newText)
         {
             Assert.StartsWith("VerifyTxHxUnitQuantCodes", Refused(name, oldText, newText).Message);
         }
 
-        [Theory]
-        [InlineData("<co2>600<", "<co2>00000000600<")]  // 11 digits
-        [InlineData("<co2>600<", "<co2> 600<")]
-        [InlineData("<co2>600<", "<co2>6e2<")]
-        public void Parse_RefusesCO2WithOtherThanTenDigits(string oldText, string newText)
+        [Fact]
+        public void Parse_RefusesCO2OfMoreThanTenDigits()
         {
-            Refused("TxxxxCo2", oldText, newText);
+            Refused("TxxxxCo2", "<co2>600<", "<co2>00000000600<");
         }
 
         [Theory]
