@@ -71,7 +71,7 @@ namespace WebSensorParser.Verifiers
 
                 // The device kind is known only after CheckAll, so support can be checked no
                 // earlier.
-                new P8xxxBinInVerif((ushort)res.Device).CheckDeviceIsSupported();
+                new P8xxxBinInDiag((ushort)res.Device).CheckDeviceIsSupported();
 
                 return res;
             }

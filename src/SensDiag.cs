@@ -56,9 +56,9 @@ namespace WebSensorParser.Verifiers
         }
     }
 
-    public class P8xxxBinInVerif : SensDiag
+    public class P8xxxBinInDiag : SensDiag
     {
-        public P8xxxBinInVerif(ushort devCode) : base(devCode) { }
+        public P8xxxBinInDiag(ushort devCode) : base(devCode) { }
         public override void CheckDeviceIsSupported()
         {
             if (sensType.Family != SensFamilyEnum.sfP || !sensType.IsCDBDynSens)

@@ -15,7 +15,7 @@ namespace WebSensorParser.Tests
                 case "TxxxxCO2": return new TxxxxCO2Diag(code);
                 case "HxxxxCO2": return new HxxxxCO2Diag(code);
                 case "P85xx": return new P85xxDiag(code);
-                case "P8xxxBinIn": return new P8xxxBinInVerif(code);
+                case "P8xxxBinIn": return new P8xxxBinInDiag(code);
                 case "P2520": return new P2520Diag(code);
                 default: return new _3rdPtyDevDiag(code);
             }
