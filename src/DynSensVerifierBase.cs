@@ -45,7 +45,7 @@ namespace WebSensorParser.Verifiers
             public bool AlarmHi { get; set; }
         }
 
-        public const int FIRSTS_CH_NUM = 1;
+        public const int FIRST_CH_NUM = 1;
         public abstract int LastChNum { get; }
 
         private readonly Dictionary<int, SoapChan> SoapChans = new Dictionary<int, SoapChan>();
@@ -57,8 +57,8 @@ namespace WebSensorParser.Verifiers
 
         private void CheckChanNum(int chNum)
         {
-            // Valid channels run from FIRSTS_CH_NUM to LastChNum, both inclusive.
-            if (chNum < FIRSTS_CH_NUM || chNum > LastChNum)
+            // Valid channels run from FIRST_CH_NUM to LastChNum, both inclusive.
+            if (chNum < FIRST_CH_NUM || chNum > LastChNum)
                 throw new ParseException($"{nameof(MSxVerifier)}: Channel number out of range: {chNum}");
         }
 

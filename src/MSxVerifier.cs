@@ -10,7 +10,7 @@ namespace WebSensorParser.Verifiers
     /// </summary>
     public class MSxVerifier : BaseVerifier
     {
-        public const int FIRSTS_CH_NUM = 1;
+        public const int FIRST_CH_NUM = 1;
         public const int LAST_CH_NUM = 16;
         /// <summary>
         /// The module class value that marks a channel as binary, after mapping through
@@ -109,7 +109,7 @@ namespace WebSensorParser.Verifiers
             // to 100 limits.
             Mem = ParseHelper.StringToInt(mem, "mem", 1, 3, @"^([0-9]{1,2})|100$", 0, 100);
 
-            for (int chNum = FIRSTS_CH_NUM; chNum <= LAST_CH_NUM; chNum++)
+            for (int chNum = FIRST_CH_NUM; chNum <= LAST_CH_NUM; chNum++)
             {
                 if (!SoapChans.ContainsKey(chNum))
                     throw new ParseException($"Channel ({chNum}) was not passed for verification.");

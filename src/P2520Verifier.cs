@@ -31,7 +31,7 @@ namespace WebSensorParser.Verifiers
 
                 // Device error codes come back as large negative numbers instead of exceptions, so
                 // an erroneous reading still yields a double.
-                return ParseHelper.MsxBytesToFlatErrorAsNegativeGiga(_bytes);
+                return ParseHelper.MsxBytesToFloatErrorAsNegativeGiga(_bytes);
             }
             catch (Exception ex)
             {

@@ -8,7 +8,7 @@ namespace WebSensorParser.Verifiers
     /// </summary>
     public class P8xxxVerifier: SensVerifier
     {
-        public const int FIRSTS_CH_NUM = 1;
+        public const int FIRST_CH_NUM = 1;
         public const int LAST_CH_NUM = 5;
 
         public List<VerifiedChan> VerifiedChans { get; private set; } = new List<VerifiedChan>();
@@ -43,7 +43,7 @@ namespace WebSensorParser.Verifiers
         /// </summary>
         private void CheckChanNum(int chNum)
         {
-            if (chNum < FIRSTS_CH_NUM || chNum > LAST_CH_NUM)
+            if (chNum < FIRST_CH_NUM || chNum > LAST_CH_NUM)
                 throw new ParseException($"{nameof(P8xxxVerifier)}: Channel number out of range: {chNum}");
         }
 

@@ -41,7 +41,7 @@ namespace WebSensorParser.Verifiers
         /// patterns and for magnitudes of 1e9 or more. This can overwrite valByteArr[0] in the
         /// caller's array.
         /// </summary>
-        public static float MsxBytesToFlatErrorAsNegativeGiga(byte[] valByteArr)
+        public static float MsxBytesToFloatErrorAsNegativeGiga(byte[] valByteArr)
         {
             float result;
             var err = DelphiDHStringsByteToFloat(valByteArr, out var value);
@@ -65,7 +65,7 @@ namespace WebSensorParser.Verifiers
         }
 
         /// <summary>
-        /// Same classification as MsxBytesToFlatErrorAsNegativeGiga, but the value and the error
+        /// Same classification as MsxBytesToFloatErrorAsNegativeGiga, but the value and the error
         /// byte come back separately. On failure value stays NaN. Byte 0 of the array may be
         /// rewritten.
         /// </summary>
