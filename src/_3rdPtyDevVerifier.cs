@@ -28,16 +28,16 @@ namespace WebSensorParser.Verifiers
                 {
                     throw new Exception("Bad format");
                 }
-                var memValByte = BitConverter.ToDouble(byteArr, 0);
+                var memVal = BitConverter.ToDouble(byteArr, 0);
                 // NaN and the infinities become fixed negative sentinels near -1e9, so the result
                 // is always a finite number.
-                if (double.IsNaN(memValByte))
+                if (double.IsNaN(memVal))
                     return -1.000000001e+09;
-                if (double.IsPositiveInfinity(memValByte))
+                if (double.IsPositiveInfinity(memVal))
                     return -1.000000002e+09;
-                if (double.IsNegativeInfinity(memValByte))
+                if (double.IsNegativeInfinity(memVal))
                     return -1.000000003e+09;
-                return memValByte;
+                return memVal;
             }
             catch (Exception e)
             {

@@ -143,11 +143,11 @@ namespace WebSensorParserNetStd.Converters
 
             // Only a literal xmlns attribute on the method element is read; a namespace set on an
             // ancestor or through a prefix does not count.
-            var tnmsIdAttr = node.Attributes["xmlns"];
-            if (tnmsIdAttr != null)
+            var xmlnsAttr = node.Attributes["xmlns"];
+            if (xmlnsAttr != null)
             {
                 // The namespace is compared without case.
-                if (nameAndNamespace.NameSpace.ToLower() != tnmsIdAttr.Value.ToLower())
+                if (nameAndNamespace.NameSpace.ToLower() != xmlnsAttr.Value.ToLower())
                     throw new Exception("Bad xmlns found for method");
             }
             else
