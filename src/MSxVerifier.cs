@@ -63,7 +63,7 @@ namespace WebSensorParser.Verifiers
 
         private void CheckChanNum(int chNum)
         {
-            if (chNum < 1 || chNum > LAST_CH_NUM)
+            if (chNum < FIRST_CH_NUM || chNum > LAST_CH_NUM)
                 throw new ParseException($"{nameof(MSxVerifier)}: Channel number out of range: {chNum}");
         }
 
@@ -332,7 +332,7 @@ namespace WebSensorParser.Verifiers
         private byte MS6GetModClass(byte chInput)
         {
             switch (chInput) {
-                case 11: return 5;
+                case 11: return MSXP_MODCLASS_BIN;
                 case 12: return 9;
                 case 13: return 10;
                 case 14: return 6;

@@ -30,7 +30,7 @@ namespace WebSensorParser.Verifiers
                     // The upper bound comes from the verifier, 32 for this device. Duplicate
                     // channel numbers are rejected later by SetSoapChanPars.
                     var chNum = ParseHelper.StringToInt(chNumNode.InnerText, "channel.number",
-                        outputMin: 1,
+                        outputMin: _3rdPtyDevVerifier.FIRST_CH_NUM,
                         outputMax: ver.LastChNum);
 
                     ver.SetSoapChanPars(chNum,
