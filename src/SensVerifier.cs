@@ -21,10 +21,10 @@ namespace WebSensorParser.Verifiers
 
         protected static string CheckTempU(string tempU)
         {
-            // 0b10001 is 17. The regex admits only "C", "F" or "n/a", so an empty string fails.
+            // The regex admits only "C", "F" or "n/a", so an empty string fails.
             ParseHelper.CheckString(tempU, "tempU",
                 inputLenMin: 0,
-                inputLenMax: 0b10001,
+                inputLenMax: 17,
                 regex: "^((C)|(F)|(n/a))$");
 
             // After the regex check, only "n/a" can reach the else branch.
@@ -47,7 +47,7 @@ namespace WebSensorParser.Verifiers
             // the length limit.
             ParseHelper.CheckString(compType, "compType",
                 inputLenMin: 0,
-                inputLenMax: 0b10001,
+                inputLenMax: 17,
                 regex: @"^((Absolute humidity)|(Specific humidity)|(Mixing proportion)|(Specific enthalpy)|(Dew point)|(n/a))$");
 
             switch (compType)
@@ -118,7 +118,7 @@ namespace WebSensorParser.Verifiers
             // The ^ is escaped so that the literal "oz/in^2" matches.
             ParseHelper.CheckString(pressureU, "pressureU",
                 inputLenMin: 0,
-                inputLenMax: 0b10001,
+                inputLenMax: 17,
                 regex: @"^((hPa)|(PSI)|(inHg)|(mBar)|(oz/in\^2)|(mmHg)|(inH2O)|(kPa)|(n/a))$");
 
             switch (pressureU)
